@@ -1,0 +1,123 @@
+using System;
+using System.Collections;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using COMSVCSLib;
+
+
+namespace IISWatcher
+{
+	/// <summary>
+	/// Looks up running COM+ application packages and their process ids.
+	/// </summary>
+	public class ComPlusPackages
+	{
+		public ComPlusPackages()
+		{
+		}
+
+
+		public static ArrayList ListPackages()
+		{
+			COMSVCSLib.MtsGrp oCol = null;
+			Type oType = Type.GetTypeFromProgID("COMAdmin.COMAdminCatalog.1");
+			object oObject = Activator.CreateInstance(oType );
+
+			oCol = (COMSVCSLib.MtsGrp) (oObject);
+
+			object oObject1;
+			COMSVCSLib.COMEvents oCatObj;
+			ArrayList aAppList = new ArrayList(oCol.Count);
+
+			for(int i = 0; i < oCol.Count; i++)
+			{
+				oCol.Item(i, out oObject1);
+				oCatObj = (COMSVCSLib.COMEvents)oObject1;
+
+				aAppList.Add(oCatObj.GetProcessID() + "_" + oCatObj.PackageName);
+				Marshal.ReleaseComObject(oObject1);
+				oObject1 = null;
+				Marshal.ReleaseComObject(oCatObj);
+				oCatObj = null;
+			}
+
+			Marshal.ReleaseComObject(oObject);
+			oObject = null;
+			return aAppList;
+		}
+
+
+		public static Int32 GetProcessId(string pPackageName)
+		{
+            Int32 retVal = 0;
+			COMSVCSLib.MtsGrp oCol = null;
+			Type oType = Type.GetTypeFromProgID("COMAdmin.COMAdminCatalog.1");
+			object oObject = Activator.CreateInstance( oType );
+
+			oCol = (COMSVCSLib.MtsGrp) (oObject);
+
+			object  oObject1;
+			COMSVCSLib.COMEvents oCatObj;
+
+            for (int i = 0; i < oCol.Count; i++)
+            {
+				oCol.Item(i, out oObject1);
+				oCatObj = (COMSVCSLib.COMEvents)oObject1;
+				if (oCatObj.PackageName.ToUpper() == pPackageName.ToUpper())
+				{
+					retVal = oCatObj.GetProcessID();
+					Marshal.ReleaseComObject(oObject1);
+					oObject1 = null;
+					Marshal.ReleaseComObject(oCatObj);
+					oCatObj = null;
+					break;
+				}
+				Marshal.ReleaseComObject(oObject1);
+				oObject1 = null;
+				Marshal.ReleaseComObject(oCatObj);
+				oCatObj = null;
+			}
+
+			Marshal.ReleaseComObject(oObject);
+			oObject = null;
+            return retVal;
+		}
+
+
+		public static string GetPackageName(Int32 pPID)
+		{
+            string retVal = "";
+			COMSVCSLib.MtsGrp oCol = null;
+            string oPGID = "COMAdmin.COMAdminCatalog.1";
+			Type oType = Type.GetTypeFromProgID(oPGID);
+			object oObject = Activator.CreateInstance(oType);
+
+			oCol = (COMSVCSLib.MtsGrp) (oObject);
+
+			object oObject1;
+			COMSVCSLib.COMEvents oCatObj;
+			for(int i = 0; i < oCol.Count; i++)
+			{
+				oCol.Item(i, out oObject1);
+				oCatObj = (COMSVCSLib.COMEvents)oObject1;
+				if (oCatObj.GetProcessID() == pPID)
+				{
+					retVal = oCatObj.PackageName;
+					Marshal.ReleaseComObject(oObject1);
+					oObject1 = null;
+					Marshal.ReleaseComObject(oCatObj);
+					oCatObj = null;
+					break; 
+				}
+				Marshal.ReleaseComObject(oObject1);
+				oObject1 = null;
+				Marshal.ReleaseComObject(oCatObj);
+				oCatObj = null;
+			}
+			Marshal.ReleaseComObject(oObject);
+			oObject = null;
+            return retVal;
+		}
+
+	}
+}

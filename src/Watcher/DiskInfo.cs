@@ -1,0 +1,24 @@
+using System.Data.OleDb;
+using System.Data.SqlClient;
+using System.Management;
+using System.Runtime.InteropServices;
+namespace IISWatcher
+{
+ public class DiskInfo
+ {
+  [DllImport(@"kernel32.dll")]
+  //取逻辑驱动器的卷标号
+  private static extern int GetVolumeInformation(string lpRootPathName,string lpVolumeNameBuffer, int nVolumeNameSize,ref int lpVolumeSerialNumber,int lpMaximumComponentLength,int lpFileSystemFlags,string lpFileSystemNameBuffer,int nFileSystemNameSize);
+   public static string GetVolumeSerial(string drive)
+   {
+    //输入驱动器盘符
+    int p_serial_long = 0;
+    int maxpath = 0;
+    int flags = 0;
+    string filename = null;
+    string catname = null;
+    int returnv = GetVolumeInformation(drive +StringDecryptor.cc381ffa3ede662f("",267478979),filename,256,ref p_serial_long,maxpath,flags,catname,256);
+    return p_serial_long.ToString(StringDecryptor.cc381ffa3ede662f("",1257758923));
+   }
+ }
+}
