@@ -59,7 +59,7 @@ public class ListViewItemComparer:IComparer
   }
   if (second=="")
   {
-   return 0;
+   return -1;
   }
   try
   {
@@ -72,11 +72,11 @@ public class ListViewItemComparer:IComparer
   }
   if (firstValue>=secondValue)
   {
-   return 0;
+   return firstValue==secondValue?0:1;
   }
   else
   {
-   return 1;
+   return -1;
   }
  }
 }
