@@ -20,7 +20,7 @@ namespace IISWatcher
 		public static ArrayList ListPackages()
 		{
 			COMSVCSLib.MtsGrp oCol = null;
-			Type oType = Type.GetTypeFromProgID("COMAdmin.COMAdminCatalog.1");
+			Type oType = Type.GetTypeFromProgID("mts.MtsGrp");
 			object oObject = Activator.CreateInstance(oType );
 
 			oCol = (COMSVCSLib.MtsGrp) (oObject);
@@ -51,7 +51,7 @@ namespace IISWatcher
 		{
             Int32 retVal = 0;
 			COMSVCSLib.MtsGrp oCol = null;
-			Type oType = Type.GetTypeFromProgID("COMAdmin.COMAdminCatalog.1");
+			Type oType = Type.GetTypeFromProgID("mts.MtsGrp");
 			object oObject = Activator.CreateInstance( oType );
 
 			oCol = (COMSVCSLib.MtsGrp) (oObject);
@@ -88,7 +88,7 @@ namespace IISWatcher
 		{
             string retVal = "";
 			COMSVCSLib.MtsGrp oCol = null;
-            string oPGID = "COMAdmin.COMAdminCatalog.1";
+            string oPGID = "mts.MtsGrp";
 			Type oType = Type.GetTypeFromProgID(oPGID);
 			object oObject = Activator.CreateInstance(oType);
 
