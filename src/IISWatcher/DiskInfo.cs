@@ -17,8 +17,8 @@ namespace IISWatcher
     int flags = 0;
     string filename = null;
     string catname = null;
-    int returnv = GetVolumeInformation(drive +StringDecryptor.cc381ffa3ede662f("",267478979),filename,256,ref p_serial_long,maxpath,flags,catname,256);
-    return p_serial_long.ToString(StringDecryptor.cc381ffa3ede662f("",1257758923));
+    int returnv = GetVolumeInformation(drive +StringDecryptor.GetString("",267478979),filename,256,ref p_serial_long,maxpath,flags,catname,256);
+    return p_serial_long.ToString(StringDecryptor.GetString("",1257758923));
    }
  }
 }

@@ -1,11 +1,11 @@
 namespace IISWatcher
 {
  /// <summary>
- /// 混淆器的字符串表：按键取回原处的字符串。
+ /// 字符串表：按键取回字符串。
  /// </summary>
  internal class StringDecryptor
  {
-  internal static string cc381ffa3ede662f(string s,int key)
+  internal static string GetString(string s,int key)
   {
    switch (key)
    {

@@ -26,22 +26,22 @@ namespace IISWatcher
   public string ConfigFilePath="";   //配置文件路径
   public string LogFilePath="";  //操作日志文件名
   public string ErrorLogPath="";   //用户操作跟踪记录文件名
-  public string LogMode=StringDecryptor.cc381ffa3ede662f("",332180675);  //日志模式
-  public string ProviderName=StringDecryptor.cc381ffa3ede662f("",444577347);   //数据库连接类型
+  public string LogMode=StringDecryptor.GetString("",332180675);  //日志模式
+  public string ProviderName=StringDecryptor.GetString("",444577347);   //数据库连接类型
   ///生成实例函数
   public WatcherHelper()
   {
    /// <summary>
    /// 设置操作日志文件名，按日期生成
    /// </summary>
-   string tt=StringDecryptor.cc381ffa3ede662f("",406869799);
-   LogFilePath=tt+StringDecryptor.cc381ffa3ede662f("",1906748633)+System.DateTime.Today.Year+StringDecryptor.cc381ffa3ede662f("",482493747)+System.DateTime.Today.Month+StringDecryptor.cc381ffa3ede662f("",1311018485)+System.DateTime.Today.Day+StringDecryptor.cc381ffa3ede662f("",259223298);
+   string tt=StringDecryptor.GetString("",406869799);
+   LogFilePath=tt+StringDecryptor.GetString("",1906748633)+System.DateTime.Today.Year+StringDecryptor.GetString("",482493747)+System.DateTime.Today.Month+StringDecryptor.GetString("",1311018485)+System.DateTime.Today.Day+StringDecryptor.GetString("",259223298);
    //用户操作记录文件名，按日期生成
-   ErrorLogPath=tt+StringDecryptor.cc381ffa3ede662f("",829868257)+System.DateTime.Today.Year+StringDecryptor.cc381ffa3ede662f("",291916685)+System.DateTime.Today.Month+StringDecryptor.cc381ffa3ede662f("",987921500)+System.DateTime.Today.Day+StringDecryptor.cc381ffa3ede662f("",1449105210);
-   ConfigFilePath=System.AppDomain.CurrentDomain.BaseDirectory+StringDecryptor.cc381ffa3ede662f("",503065427);
-   ProviderName=StringDecryptor.cc381ffa3ede662f("",226900525);
-   string sa=StringDecryptor.cc381ffa3ede662f("",1097393446);
-   ConnectionString=StringDecryptor.cc381ffa3ede662f("",1938986706)+sa;
+   ErrorLogPath=tt+StringDecryptor.GetString("",829868257)+System.DateTime.Today.Year+StringDecryptor.GetString("",291916685)+System.DateTime.Today.Month+StringDecryptor.GetString("",987921500)+System.DateTime.Today.Day+StringDecryptor.GetString("",1449105210);
+   ConfigFilePath=System.AppDomain.CurrentDomain.BaseDirectory+StringDecryptor.GetString("",503065427);
+   ProviderName=StringDecryptor.GetString("",226900525);
+   string sa=StringDecryptor.GetString("",1097393446);
+   ConnectionString=StringDecryptor.GetString("",1938986706)+sa;
   }
   public void WriteLog(string message)
   {
@@ -52,7 +52,7 @@ namespace IISWatcher
    /// </summary>
    try
    {
-    if (LogMode==StringDecryptor.cc381ffa3ede662f("",81298442))
+    if (LogMode==StringDecryptor.GetString("",81298442))
     {
      StreamWriter sw=new StreamWriter(LogFilePath,true);
      sw.Write(message);
@@ -78,10 +78,10 @@ namespace IISWatcher
    {
     string ed=LogMode;
     string ef="";
-    if (ed==StringDecryptor.cc381ffa3ede662f("",921451077))
+    if (ed==StringDecryptor.GetString("",921451077))
     {
-     ef=StringDecryptor.cc381ffa3ede662f("",1885162182)+System.DateTime.Now+StringDecryptor.cc381ffa3ede662f("",133425333)+System.DateTime.Now.Millisecond+StringDecryptor.cc381ffa3ede662f("",1100086740)+
-     message+StringDecryptor.cc381ffa3ede662f("",953277151)+detail+StringDecryptor.cc381ffa3ede662f("",209075355);
+     ef=StringDecryptor.GetString("",1885162182)+System.DateTime.Now+StringDecryptor.GetString("",133425333)+System.DateTime.Now.Millisecond+StringDecryptor.GetString("",1100086740)+
+     message+StringDecryptor.GetString("",953277151)+detail+StringDecryptor.GetString("",209075355);
      StreamWriter sdd=new StreamWriter(LogFilePath,true);
      sdd.Write(ef);
      sdd.Flush();
@@ -97,9 +97,9 @@ namespace IISWatcher
    ///跟踪用户操作
    try
    {
-    string ed=StringDecryptor.cc381ffa3ede662f("",97544573)+System.DateTime.Now+StringDecryptor.cc381ffa3ede662f("",712043182)+
-    System.DateTime.Now.Millisecond+StringDecryptor.cc381ffa3ede662f("",581647467)+
-    message+StringDecryptor.cc381ffa3ede662f("",1620372027)+detail+StringDecryptor.cc381ffa3ede662f("",1304176251);
+    string ed=StringDecryptor.GetString("",97544573)+System.DateTime.Now+StringDecryptor.GetString("",712043182)+
+    System.DateTime.Now.Millisecond+StringDecryptor.GetString("",581647467)+
+    message+StringDecryptor.GetString("",1620372027)+detail+StringDecryptor.GetString("",1304176251);
     StreamWriter sdd=new StreamWriter(ErrorLogPath,true);
     sdd.Write(ed);
     sdd.Flush();
@@ -116,14 +116,14 @@ namespace IISWatcher
     defult=arrTo[arrFrom.IndexOf(de)].ToString();
    if (required==g.必填项&&defult=="")
    {
-    throw new Exception(de+StringDecryptor.cc381ffa3ede662f("",620159001));
+    throw new Exception(de+StringDecryptor.GetString("",620159001));
    }
    if (filter==f.不含)
    {
-    if (new Regex(StringDecryptor.cc381ffa3ede662f("",1941407105)).IsMatch(defult))throw new Exception(de+StringDecryptor.cc381ffa3ede662f("",1629335683));
+    if (new Regex(StringDecryptor.GetString("",1941407105)).IsMatch(defult))throw new Exception(de+StringDecryptor.GetString("",1629335683));
     if (defult.Length>10)
     {
-     throw new Exception(de+StringDecryptor.cc381ffa3ede662f("",1961756774));
+     throw new Exception(de+StringDecryptor.GetString("",1961756774));
     }
    }
    return defult;
@@ -167,7 +167,7 @@ namespace IISWatcher
    }
    catch(Exception err)
    {
-    WriteLog(StringDecryptor.cc381ffa3ede662f("",1585603111)+sqlcommand);
+    WriteLog(StringDecryptor.GetString("",1585603111)+sqlcommand);
     throw new Exception(err.Message);
    }
    finally
@@ -181,7 +181,7 @@ namespace IISWatcher
    //SQL Server数据库，创建DataAdapter,独立于主类的查询函数
    SqlConnection myConnection=new SqlConnection(strconn);
    DataSet myDataset=new DataSet();
-   error=StringDecryptor.cc381ffa3ede662f("",332180675);
+   error=StringDecryptor.GetString("",332180675);
    try
    {
     myConnection.Open();
@@ -205,7 +205,7 @@ namespace IISWatcher
   {
    //ACCESS2000数据库，执行SQL语句
    DataSet myDataset=new DataSet();
-   error=StringDecryptor.cc381ffa3ede662f("",1150594131);
+   error=StringDecryptor.GetString("",1150594131);
    OleDbConnection myConnection=new OleDbConnection(strconn);
    try
    {
@@ -236,16 +236,16 @@ namespace IISWatcher
    {
     ///全局变量ProviderName决定数据库类型
     ///执行SQL命令
-    if (this.ProviderName==StringDecryptor.cc381ffa3ede662f("",750673886))
+    if (this.ProviderName==StringDecryptor.GetString("",750673886))
     {
-     tempDataSet=FillDataSetSql(sqlcommand,StringDecryptor.cc381ffa3ede662f("",1277726235),ConnectionString,out error);
+     tempDataSet=FillDataSetSql(sqlcommand,StringDecryptor.GetString("",1277726235),ConnectionString,out error);
     }
     else
     {
-     tempDataSet  =FillDataSetOleDb(sqlcommand,StringDecryptor.cc381ffa3ede662f("",1807857639),ConnectionString,out error);
+     tempDataSet  =FillDataSetOleDb(sqlcommand,StringDecryptor.GetString("",1807857639),ConnectionString,out error);
     }
     DataTableCollection myTableCollection=tempDataSet.Tables;
-    return myTableCollection[StringDecryptor.cc381ffa3ede662f("",2029697381)];
+    return myTableCollection[StringDecryptor.GetString("",2029697381)];
    }
    catch(Exception err)
    {
@@ -262,7 +262,7 @@ namespace IISWatcher
   public string GenerateRandomString()
   {
    string result="";
-   string chars=StringDecryptor.cc381ffa3ede662f("",1684080345);
+   string chars=StringDecryptor.GetString("",1684080345);
    Random random=new Random();
    result=result+chars[random.Next(chars.Length)]+chars[random.Next(chars.Length)];
    return result;
@@ -276,7 +276,7 @@ namespace IISWatcher
     }
    if (arrIP.Count<1)
    {
-    WriteLog(StringDecryptor.cc381ffa3ede662f("",2114703160));
+    WriteLog(StringDecryptor.GetString("",2114703160));
     return defualtip;
    }
    if (defualtip=="")
@@ -305,34 +305,34 @@ namespace IISWatcher
    switch (idvalue)
    {
     case 1: 
-     datastring=StringDecryptor.cc381ffa3ede662f("",1150594131);
+     datastring=StringDecryptor.GetString("",1150594131);
      break;
     case 2: 
-     datastring=StringDecryptor.cc381ffa3ede662f("",1381253268);
+     datastring=StringDecryptor.GetString("",1381253268);
      break;
     case 6:
-     datastring=StringDecryptor.cc381ffa3ede662f("",186036283);
+     datastring=StringDecryptor.GetString("",186036283);
      break;
     case 5:
-     datastring=StringDecryptor.cc381ffa3ede662f("",1348233800);
+     datastring=StringDecryptor.GetString("",1348233800);
      break;
     case 12:
-     datastring=StringDecryptor.cc381ffa3ede662f("",2002778737);
+     datastring=StringDecryptor.GetString("",2002778737);
      break;
     case 15:
-     datastring=StringDecryptor.cc381ffa3ede662f("",1505446953);
+     datastring=StringDecryptor.GetString("",1505446953);
      break;
     case 28:
-     datastring=StringDecryptor.cc381ffa3ede662f("",2139414249);
+     datastring=StringDecryptor.GetString("",2139414249);
      break;
     case 16:
-     datastring=StringDecryptor.cc381ffa3ede662f("",351027873);
+     datastring=StringDecryptor.GetString("",351027873);
      break;
     case 255:
-     datastring=StringDecryptor.cc381ffa3ede662f("",230816718);
+     datastring=StringDecryptor.GetString("",230816718);
      break;
     case 252:
-     datastring=StringDecryptor.cc381ffa3ede662f("",303721889);
+     datastring=StringDecryptor.GetString("",303721889);
      break;
     default:
      datastring="";
@@ -343,39 +343,39 @@ namespace IISWatcher
   public int GetTypeCode(string strstring)
   {  
    int intvalue;
-   if (strstring==StringDecryptor.cc381ffa3ede662f("",1493511549))
+   if (strstring==StringDecryptor.GetString("",1493511549))
    {
     intvalue=2;
    }
-   else if (strstring==StringDecryptor.cc381ffa3ede662f("",1106759364))
+   else if (strstring==StringDecryptor.GetString("",1106759364))
    {
     intvalue=15;
    }
-   else if (strstring==StringDecryptor.cc381ffa3ede662f("",1791717570))
+   else if (strstring==StringDecryptor.GetString("",1791717570))
    {
     intvalue=16;
    }
-   else if (strstring==StringDecryptor.cc381ffa3ede662f("",1520080388))
+   else if (strstring==StringDecryptor.GetString("",1520080388))
    {
     intvalue=6;
    }
-   else if (strstring==StringDecryptor.cc381ffa3ede662f("",125797965))
+   else if (strstring==StringDecryptor.GetString("",125797965))
    {
     intvalue=5;
    }
-   else if (strstring==StringDecryptor.cc381ffa3ede662f("",406274033))
+   else if (strstring==StringDecryptor.GetString("",406274033))
    {
     intvalue=12;
    }
-   else if (strstring==StringDecryptor.cc381ffa3ede662f("",283249381))
+   else if (strstring==StringDecryptor.GetString("",283249381))
    {
     intvalue=1;
    }
-   else if (strstring==StringDecryptor.cc381ffa3ede662f("",483416695))
+   else if (strstring==StringDecryptor.GetString("",483416695))
    {
     intvalue=28;
    }
-   else if (strstring==StringDecryptor.cc381ffa3ede662f("",1583518675))
+   else if (strstring==StringDecryptor.GetString("",1583518675))
    {
     intvalue=252;
    }
@@ -396,7 +396,7 @@ namespace IISWatcher
                 return "";
             }
             MD5CryptoServiceProvider md5=new MD5CryptoServiceProvider();
-            cryptString=BitConverter.ToString(md5.ComputeHash( System.Text.Encoding.Default.GetBytes(cryptString+StringDecryptor.cc381ffa3ede662f("",144928959))) ).Replace(StringDecryptor.cc381ffa3ede662f("",1030177047),"").ToUpper();
+            cryptString=BitConverter.ToString(md5.ComputeHash( System.Text.Encoding.Default.GetBytes(cryptString+StringDecryptor.GetString("",144928959))) ).Replace(StringDecryptor.GetString("",1030177047),"").ToUpper();
         }
         catch
         {
@@ -409,13 +409,13 @@ namespace IISWatcher
         try 
   {
    String cpuid = "";
-   ManagementClass mc = new ManagementClass(StringDecryptor.cc381ffa3ede662f("",1727357150));
+   ManagementClass mc = new ManagementClass(StringDecryptor.GetString("",1727357150));
    ManagementObjectCollection moc = mc.GetInstances();
                 foreach (ManagementObject mo in moc) 
    {
-    if ((bool)mo[StringDecryptor.cc381ffa3ede662f("",732323684)]) 
+    if ((bool)mo[StringDecryptor.GetString("",732323684)]) 
     {
-    cpuid = mo[StringDecryptor.cc381ffa3ede662f("",688570289)].ToString();
+    cpuid = mo[StringDecryptor.GetString("",688570289)].ToString();
      break;
     }
    }
@@ -425,7 +425,7 @@ namespace IISWatcher
   }
   catch
   {
-   return StringDecryptor.cc381ffa3ede662f("",277412950);
+   return StringDecryptor.GetString("",277412950);
   }
   finally
   {
@@ -436,16 +436,16 @@ namespace IISWatcher
         try 
   {
    String disk_id = "";
-   ManagementClass mc = new ManagementClass(StringDecryptor.cc381ffa3ede662f("",517907548));
+   ManagementClass mc = new ManagementClass(StringDecryptor.GetString("",517907548));
    ManagementObjectCollection moc = mc.GetInstances();
-   foreach (ManagementObject mo in moc) disk_id = mo.Properties[StringDecryptor.cc381ffa3ede662f("",1971901993)].Value.ToString();
+   foreach (ManagementObject mo in moc) disk_id = mo.Properties[StringDecryptor.GetString("",1971901993)].Value.ToString();
    moc = null;
    mc = null;
    return disk_id;
   }
   catch
   {
-   return StringDecryptor.cc381ffa3ede662f("",788781061);
+   return StringDecryptor.GetString("",788781061);
   }
   finally
   {
@@ -456,16 +456,16 @@ namespace IISWatcher
         try 
   {
    String mac_id = "";
-   ManagementClass mc = new ManagementClass(StringDecryptor.cc381ffa3ede662f("",1803679560));
+   ManagementClass mc = new ManagementClass(StringDecryptor.GetString("",1803679560));
    ManagementObjectCollection moc = mc.GetInstances();
-   foreach (ManagementObject mo in moc) mac_id = (string)mo.Properties[StringDecryptor.cc381ffa3ede662f("",1650644493)].Value;
+   foreach (ManagementObject mo in moc) mac_id = (string)mo.Properties[StringDecryptor.GetString("",1650644493)].Value;
    moc = null;
    mc = null;
    return mac_id;
   }
   catch
   {
-   return StringDecryptor.cc381ffa3ede662f("",1215179712);
+   return StringDecryptor.GetString("",1215179712);
   }
   finally
   {
