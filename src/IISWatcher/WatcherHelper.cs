@@ -109,16 +109,16 @@ namespace IISWatcher
    {
    }
   }
-  public string LookupValue(ArrayList arrFrom,ArrayList arrTo,string de,f filter,g required)
+  public string LookupValue(ArrayList arrFrom,ArrayList arrTo,string de,CharacterCheck filter,RequiredCheck required)
   {
    string defult="";
    if (arrFrom.IndexOf(de)>-1)
     defult=arrTo[arrFrom.IndexOf(de)].ToString();
-   if (required==g.必填项&&defult=="")
+   if (required==RequiredCheck.必填项&&defult=="")
    {
     throw new Exception(de+StringDecryptor.GetString("",620159001));
    }
-   if (filter==f.不含)
+   if (filter==CharacterCheck.不含)
    {
     if (new Regex(StringDecryptor.GetString("",1941407105)).IsMatch(defult))throw new Exception(de+StringDecryptor.GetString("",1629335683));
     if (defult.Length>10)

@@ -12,12 +12,12 @@ public class WatcherHelperTests
 		WatcherHelper helper = new WatcherHelper();
 		ArrayList names = new ArrayList(new[] { "site", "quote", "semi", "long" });
 		ArrayList values = new ArrayList(new[] { "web1", "a'b", "a;b", "12345678901" });
-		Assert.Equal("web1", helper.LookupValue(names, values, "site", f.不含, g.必填项));
-		Assert.Contains("不能为空", Assert.Throws<Exception>(() => helper.LookupValue(names, values, "none", f.不限, g.必填项)).Message);
-		Assert.Contains("含有非法字符", Assert.Throws<Exception>(() => helper.LookupValue(names, values, "quote", f.不含, g.选填项)).Message);
-		Assert.Contains("含有非法字符", Assert.Throws<Exception>(() => helper.LookupValue(names, values, "semi", f.不含, g.选填项)).Message);
-		Assert.Contains("长度不能超过10个字符", Assert.Throws<Exception>(() => helper.LookupValue(names, values, "long", f.不含, g.选填项)).Message);
-		Assert.Equal("12345678901", helper.LookupValue(names, values, "long", f.不限, g.选填项));
+		Assert.Equal("web1", helper.LookupValue(names, values, "site", CharacterCheck.不含, RequiredCheck.必填项));
+		Assert.Contains("不能为空", Assert.Throws<Exception>(() => helper.LookupValue(names, values, "none", CharacterCheck.不限, RequiredCheck.必填项)).Message);
+		Assert.Contains("含有非法字符", Assert.Throws<Exception>(() => helper.LookupValue(names, values, "quote", CharacterCheck.不含, RequiredCheck.选填项)).Message);
+		Assert.Contains("含有非法字符", Assert.Throws<Exception>(() => helper.LookupValue(names, values, "semi", CharacterCheck.不含, RequiredCheck.选填项)).Message);
+		Assert.Contains("长度不能超过10个字符", Assert.Throws<Exception>(() => helper.LookupValue(names, values, "long", CharacterCheck.不含, RequiredCheck.选填项)).Message);
+		Assert.Equal("12345678901", helper.LookupValue(names, values, "long", CharacterCheck.不限, RequiredCheck.选填项));
 	}
 
 	[Fact]
