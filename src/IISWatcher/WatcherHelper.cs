@@ -34,14 +34,14 @@ namespace IISWatcher
    /// <summary>
    /// 设置操作日志文件名，按日期生成
    /// </summary>
-   string tt=StringDecryptor.GetString("",406869799);
-   LogFilePath=tt+StringDecryptor.GetString("",1906748633)+System.DateTime.Today.Year+StringDecryptor.GetString("",482493747)+System.DateTime.Today.Month+StringDecryptor.GetString("",1311018485)+System.DateTime.Today.Day+StringDecryptor.GetString("",259223298);
+   string prefix=StringDecryptor.GetString("",406869799);
+   LogFilePath=prefix+StringDecryptor.GetString("",1906748633)+System.DateTime.Today.Year+StringDecryptor.GetString("",482493747)+System.DateTime.Today.Month+StringDecryptor.GetString("",1311018485)+System.DateTime.Today.Day+StringDecryptor.GetString("",259223298);
    //用户操作记录文件名，按日期生成
-   ErrorLogPath=tt+StringDecryptor.GetString("",829868257)+System.DateTime.Today.Year+StringDecryptor.GetString("",291916685)+System.DateTime.Today.Month+StringDecryptor.GetString("",987921500)+System.DateTime.Today.Day+StringDecryptor.GetString("",1449105210);
+   ErrorLogPath=prefix+StringDecryptor.GetString("",829868257)+System.DateTime.Today.Year+StringDecryptor.GetString("",291916685)+System.DateTime.Today.Month+StringDecryptor.GetString("",987921500)+System.DateTime.Today.Day+StringDecryptor.GetString("",1449105210);
    ConfigFilePath=System.AppDomain.CurrentDomain.BaseDirectory+StringDecryptor.GetString("",503065427);
    ProviderName=StringDecryptor.GetString("",226900525);
-   string sa=StringDecryptor.GetString("",1097393446);
-   ConnectionString=StringDecryptor.GetString("",1938986706)+sa;
+   string password=StringDecryptor.GetString("",1097393446);
+   ConnectionString=StringDecryptor.GetString("",1938986706)+password;
   }
   public void WriteLog(string message)
   {
@@ -66,26 +66,25 @@ namespace IISWatcher
   }
   public void OverwriteConfigFile(string content)
   {
-   StreamWriter sdd=new StreamWriter(this.ConfigFilePath,false);
-   sdd.Write(content);
-   sdd.Flush();
-   sdd.Close();
+   StreamWriter sw=new StreamWriter(this.ConfigFilePath,false);
+   sw.Write(content);
+   sw.Flush();
+   sw.Close();
   }
   public void WriteDetailedLog(string message,string detail)
   {
    //异常处理函数
    try
    {
-    string ed=LogMode;
-    string ef="";
-    if (ed==StringDecryptor.GetString("",921451077))
+    string line="";
+    if (LogMode==StringDecryptor.GetString("",921451077))
     {
-     ef=StringDecryptor.GetString("",1885162182)+System.DateTime.Now+StringDecryptor.GetString("",133425333)+System.DateTime.Now.Millisecond+StringDecryptor.GetString("",1100086740)+
+     line=StringDecryptor.GetString("",1885162182)+System.DateTime.Now+StringDecryptor.GetString("",133425333)+System.DateTime.Now.Millisecond+StringDecryptor.GetString("",1100086740)+
      message+StringDecryptor.GetString("",953277151)+detail+StringDecryptor.GetString("",209075355);
-     StreamWriter sdd=new StreamWriter(LogFilePath,true);
-     sdd.Write(ef);
-     sdd.Flush();
-     sdd.Close();
+     StreamWriter sw=new StreamWriter(LogFilePath,true);
+     sw.Write(line);
+     sw.Flush();
+     sw.Close();
     }
    }
    catch
@@ -97,36 +96,36 @@ namespace IISWatcher
    ///跟踪用户操作
    try
    {
-    string ed=StringDecryptor.GetString("",97544573)+System.DateTime.Now+StringDecryptor.GetString("",712043182)+
+    string line=StringDecryptor.GetString("",97544573)+System.DateTime.Now+StringDecryptor.GetString("",712043182)+
     System.DateTime.Now.Millisecond+StringDecryptor.GetString("",581647467)+
     message+StringDecryptor.GetString("",1620372027)+detail+StringDecryptor.GetString("",1304176251);
-    StreamWriter sdd=new StreamWriter(ErrorLogPath,true);
-    sdd.Write(ed);
-    sdd.Flush();
-    sdd.Close(); 
+    StreamWriter sw=new StreamWriter(ErrorLogPath,true);
+    sw.Write(line);
+    sw.Flush();
+    sw.Close(); 
    }
    catch
    {
    }
   }
-  public string LookupValue(ArrayList arrFrom,ArrayList arrTo,string de,CharacterCheck filter,RequiredCheck required)
+  public string LookupValue(ArrayList arrFrom,ArrayList arrTo,string name,CharacterCheck filter,RequiredCheck required)
   {
-   string defult="";
-   if (arrFrom.IndexOf(de)>-1)
-    defult=arrTo[arrFrom.IndexOf(de)].ToString();
-   if (required==RequiredCheck.必填项&&defult=="")
+   string value="";
+   if (arrFrom.IndexOf(name)>-1)
+    value=arrTo[arrFrom.IndexOf(name)].ToString();
+   if (required==RequiredCheck.必填项&&value=="")
    {
-    throw new Exception(de+StringDecryptor.GetString("",620159001));
+    throw new Exception(name+StringDecryptor.GetString("",620159001));
    }
    if (filter==CharacterCheck.不含)
    {
-    if (new Regex(StringDecryptor.GetString("",1941407105)).IsMatch(defult))throw new Exception(de+StringDecryptor.GetString("",1629335683));
-    if (defult.Length>10)
+    if (new Regex(StringDecryptor.GetString("",1941407105)).IsMatch(value))throw new Exception(name+StringDecryptor.GetString("",1629335683));
+    if (value.Length>10)
     {
-     throw new Exception(de+StringDecryptor.GetString("",1961756774));
+     throw new Exception(name+StringDecryptor.GetString("",1961756774));
     }
    }
-   return defult;
+   return value;
   }
   public int ExecuteSqlNonQuery(string sqlcommand)
   {
@@ -154,7 +153,6 @@ namespace IISWatcher
   }
   public void ExecuteOleDbNonQuery(string sqlcommand)
   {
-   int AppendBill;
    OleDbConnection myConnection=new OleDbConnection(this.ConnectionString);
    try
    {
@@ -163,7 +161,7 @@ namespace IISWatcher
     OleDbCommand myComm       =myConnection.CreateCommand();
     myComm.CommandText=sqlcommand;
     myComm.CommandType=System.Data.CommandType.Text;
-    AppendBill=myComm.ExecuteNonQuery();
+    myComm.ExecuteNonQuery();
    }
    catch(Exception err)
    {
@@ -287,11 +285,11 @@ namespace IISWatcher
     return defualtip;
 
   }
-  public bool IsInteger(string Getrange)
+  public bool IsInteger(string value)
   {
    try
    {
-    int br=System.Convert.ToInt32(Getrange);
+    System.Convert.ToInt32(value);
     return true;
    }
    catch
