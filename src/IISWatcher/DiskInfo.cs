@@ -15,9 +15,9 @@ namespace IISWatcher
     int p_serial_long = 0;
     int maxpath = 0;
     int flags = 0;
-    string filename = null;
-    string catname = null;
-    int returnv = GetVolumeInformation(drive +StringDecryptor.GetString("",267478979),filename,256,ref p_serial_long,maxpath,flags,catname,256);
+    string volumename = null;
+    string fsname = null;
+    GetVolumeInformation(drive +StringDecryptor.GetString("",267478979),volumename,256,ref p_serial_long,maxpath,flags,fsname,256);
     return p_serial_long.ToString(StringDecryptor.GetString("",1257758923));
    }
  }
