@@ -88,8 +88,7 @@ namespace IISWatcher
 		{
             string retVal = "";
 			COMSVCSLib.MtsGrp oCol = null;
-            string oPGID = "mts.MtsGrp";
-			Type oType = Type.GetTypeFromProgID(oPGID);
+			Type oType = Type.GetTypeFromProgID("mts.MtsGrp");
 			object oObject = Activator.CreateInstance(oType);
 
 			oCol = (COMSVCSLib.MtsGrp) (oObject);
