@@ -26,19 +26,19 @@ namespace IISWatcher
 			oCol = (COMSVCSLib.MtsGrp) (oObject);
 
 			object oObject1;
-			COMSVCSLib.COMEvents oCatObj;
+			COMSVCSLib.COMEvents oPackage;
 			ArrayList aAppList = new ArrayList(oCol.Count);
 
 			for(int i = 0; i < oCol.Count; i++)
 			{
 				oCol.Item(i, out oObject1);
-				oCatObj = (COMSVCSLib.COMEvents)oObject1;
+				oPackage = (COMSVCSLib.COMEvents)oObject1;
 
-				aAppList.Add(oCatObj.GetProcessID() + "_" + oCatObj.PackageName);
+				aAppList.Add(oPackage.GetProcessID() + "_" + oPackage.PackageName);
 				Marshal.ReleaseComObject(oObject1);
 				oObject1 = null;
-				Marshal.ReleaseComObject(oCatObj);
-				oCatObj = null;
+				Marshal.ReleaseComObject(oPackage);
+				oPackage = null;
 			}
 
 			Marshal.ReleaseComObject(oObject);
@@ -57,25 +57,25 @@ namespace IISWatcher
 			oCol = (COMSVCSLib.MtsGrp) (oObject);
 
 			object  oObject1;
-			COMSVCSLib.COMEvents oCatObj;
+			COMSVCSLib.COMEvents oPackage;
 
             for (int i = 0; i < oCol.Count; i++)
             {
 				oCol.Item(i, out oObject1);
-				oCatObj = (COMSVCSLib.COMEvents)oObject1;
-				if (oCatObj.PackageName.ToUpper() == pPackageName.ToUpper())
+				oPackage = (COMSVCSLib.COMEvents)oObject1;
+				if (oPackage.PackageName.ToUpper() == pPackageName.ToUpper())
 				{
-					retVal = oCatObj.GetProcessID();
+					retVal = oPackage.GetProcessID();
 					Marshal.ReleaseComObject(oObject1);
 					oObject1 = null;
-					Marshal.ReleaseComObject(oCatObj);
-					oCatObj = null;
+					Marshal.ReleaseComObject(oPackage);
+					oPackage = null;
 					break;
 				}
 				Marshal.ReleaseComObject(oObject1);
 				oObject1 = null;
-				Marshal.ReleaseComObject(oCatObj);
-				oCatObj = null;
+				Marshal.ReleaseComObject(oPackage);
+				oPackage = null;
 			}
 
 			Marshal.ReleaseComObject(oObject);
@@ -94,24 +94,24 @@ namespace IISWatcher
 			oCol = (COMSVCSLib.MtsGrp) (oObject);
 
 			object oObject1;
-			COMSVCSLib.COMEvents oCatObj;
+			COMSVCSLib.COMEvents oPackage;
 			for(int i = 0; i < oCol.Count; i++)
 			{
 				oCol.Item(i, out oObject1);
-				oCatObj = (COMSVCSLib.COMEvents)oObject1;
-				if (oCatObj.GetProcessID() == pPID)
+				oPackage = (COMSVCSLib.COMEvents)oObject1;
+				if (oPackage.GetProcessID() == pPID)
 				{
-					retVal = oCatObj.PackageName;
+					retVal = oPackage.PackageName;
 					Marshal.ReleaseComObject(oObject1);
 					oObject1 = null;
-					Marshal.ReleaseComObject(oCatObj);
-					oCatObj = null;
+					Marshal.ReleaseComObject(oPackage);
+					oPackage = null;
 					break; 
 				}
 				Marshal.ReleaseComObject(oObject1);
 				oObject1 = null;
-				Marshal.ReleaseComObject(oCatObj);
-				oCatObj = null;
+				Marshal.ReleaseComObject(oPackage);
+				oPackage = null;
 			}
 			Marshal.ReleaseComObject(oObject);
 			oObject = null;
