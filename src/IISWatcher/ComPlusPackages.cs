@@ -25,18 +25,18 @@ namespace IISWatcher
 
 			oCol = (COMSVCSLib.MtsGrp) (oObject);
 
-			object oObject1;
+			object oItem;
 			COMSVCSLib.COMEvents oPackage;
 			ArrayList aAppList = new ArrayList(oCol.Count);
 
 			for(int i = 0; i < oCol.Count; i++)
 			{
-				oCol.Item(i, out oObject1);
-				oPackage = (COMSVCSLib.COMEvents)oObject1;
+				oCol.Item(i, out oItem);
+				oPackage = (COMSVCSLib.COMEvents)oItem;
 
 				aAppList.Add(oPackage.GetProcessID() + "_" + oPackage.PackageName);
-				Marshal.ReleaseComObject(oObject1);
-				oObject1 = null;
+				Marshal.ReleaseComObject(oItem);
+				oItem = null;
 				Marshal.ReleaseComObject(oPackage);
 				oPackage = null;
 			}
@@ -56,24 +56,24 @@ namespace IISWatcher
 
 			oCol = (COMSVCSLib.MtsGrp) (oObject);
 
-			object  oObject1;
+			object  oItem;
 			COMSVCSLib.COMEvents oPackage;
 
             for (int i = 0; i < oCol.Count; i++)
             {
-				oCol.Item(i, out oObject1);
-				oPackage = (COMSVCSLib.COMEvents)oObject1;
+				oCol.Item(i, out oItem);
+				oPackage = (COMSVCSLib.COMEvents)oItem;
 				if (oPackage.PackageName.ToUpper() == pPackageName.ToUpper())
 				{
 					retVal = oPackage.GetProcessID();
-					Marshal.ReleaseComObject(oObject1);
-					oObject1 = null;
+					Marshal.ReleaseComObject(oItem);
+					oItem = null;
 					Marshal.ReleaseComObject(oPackage);
 					oPackage = null;
 					break;
 				}
-				Marshal.ReleaseComObject(oObject1);
-				oObject1 = null;
+				Marshal.ReleaseComObject(oItem);
+				oItem = null;
 				Marshal.ReleaseComObject(oPackage);
 				oPackage = null;
 			}
@@ -93,23 +93,23 @@ namespace IISWatcher
 
 			oCol = (COMSVCSLib.MtsGrp) (oObject);
 
-			object oObject1;
+			object oItem;
 			COMSVCSLib.COMEvents oPackage;
 			for(int i = 0; i < oCol.Count; i++)
 			{
-				oCol.Item(i, out oObject1);
-				oPackage = (COMSVCSLib.COMEvents)oObject1;
+				oCol.Item(i, out oItem);
+				oPackage = (COMSVCSLib.COMEvents)oItem;
 				if (oPackage.GetProcessID() == pPID)
 				{
 					retVal = oPackage.PackageName;
-					Marshal.ReleaseComObject(oObject1);
-					oObject1 = null;
+					Marshal.ReleaseComObject(oItem);
+					oItem = null;
 					Marshal.ReleaseComObject(oPackage);
 					oPackage = null;
 					break; 
 				}
-				Marshal.ReleaseComObject(oObject1);
-				oObject1 = null;
+				Marshal.ReleaseComObject(oItem);
+				oItem = null;
 				Marshal.ReleaseComObject(oPackage);
 				oPackage = null;
 			}
